@@ -6,6 +6,7 @@ using Branevik.Lib.Gui;
 using Branevik.Lib.Util;
 using Branevik.LocationProxyClient;
 using Branevik.LocationProxyClient.LocationService;
+using Branevik.TraLoc.Settings;
 
 namespace Branevik.TraLoc.Gui
 {

@@ -4,8 +4,10 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Branevik.Lib.Gui;
+using Branevik.Lib.Util;
 using Branevik.LocationProxyClient;
 using Branevik.LocationProxyClient.LocationService;
+using Branevik.TraLoc.Settings;
 
 namespace Branevik.TraLoc.Gui
 {
@@ -237,9 +239,10 @@ namespace Branevik.TraLoc.Gui
 					// Initialize remote proxy with new input
 					TraStreetConfig proxyConfig = owner.TraStreetSettings;
 					// The typed values are written into the shared settings before login, so they
-					// persist in memory even if the login later fails.
+					// persist in memory even if the login later fails. The password is kept as its
+					// hash; a pre-filled saved password already is one.
 					proxyConfig.UserId = username;
-					proxyConfig.Password = password;
+					proxyConfig.Password = password.Equals(proxyConfig.Password) ? password : StringUtility.SHA1HashString(password);
 					LocationProxyClientConfig config =
 						new LocationProxyClientConfig(proxyConfig.UserId, proxyConfig.Password,
 							proxyConfig.ServiceUrl, proxyConfig.Proxy);

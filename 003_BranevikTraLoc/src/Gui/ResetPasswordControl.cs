@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Branevik.Lib.Gui;
 using Branevik.LocationProxyClient;
 using Branevik.LocationProxyClient.LocationService;
+using Branevik.TraLoc.Settings;
 
 namespace Branevik.TraLoc.Gui
 {

@@ -1,13 +1,13 @@
-namespace Branevik.TraLoc.Properties {
+namespace Branevik.TraLoc.Settings {
     
     
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "8.0.0.0")]
-    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
+    public sealed partial class TraStreetConfig : global::System.Configuration.ApplicationSettingsBase {
         
-        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+        private static TraStreetConfig defaultInstance = ((TraStreetConfig)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new TraStreetConfig())));
         
-        public static Settings Default {
+        public static TraStreetConfig Default {
             get {
                 return defaultInstance;
             }
