@@ -17,7 +17,7 @@ namespace Branevik.TraOleNet
     public enum TraAddressType { TYPE_HOME, TYPE_COMP }
 
     /// <summary>TRA's settings: the folder that holds tra.ini (environment variable TRA_DIR,
-    /// else ~/.tra), its scripts folder and its private folder.</summary>
+    /// else ~/.tra) and its private folder.</summary>
     public class TraSettings
     {
         public static string TraDir
@@ -34,8 +34,6 @@ namespace Branevik.TraOleNet
         }
 
         public static string IniPath => Path.Combine(TraDir, "tra.ini");
-
-        public static string ScriptsDir => Directory.CreateDirectory(Path.Combine(TraDir, "scripts")).FullName;
 
         public string PrivateDir => Directory.CreateDirectory(Path.Combine(TraDir, "private")).FullName;
     }
