@@ -68,6 +68,11 @@ namespace Branevik.Service1004mc.Gui {
     public WizardForm(AppHelper settings) {
       InitializeComponent();
       Text = settings.VendorInfo.ProductName;
+      // Mono draws the pages' 8.25 pt face with a wider font and would scale every page past its
+      // fixed 477x401; at 7.5 pt that font measures the 6x13 the pages were laid out for.
+      if (Type.GetType("Mono.Runtime") != null) {
+        Font = new Font(FontFamily.GenericSansSerif, 7.5F);
+      }
     }
 
     private Panel pagePanel;
