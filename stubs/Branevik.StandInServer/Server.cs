@@ -73,6 +73,7 @@ namespace Branevik.StandInServer
 
         public string Url1004mc => BaseUrl + "1004mc/Service.asmx";
         public string UrlLocation => BaseUrl + "location/Service.asmx";
+        public LocationService Location => (LocationService)services["/location/Service.asmx"];
 
         public StandInServer(int port)
         {

@@ -15,7 +15,6 @@ namespace Branevik.TraLoc.Settings {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsManageabilityAttribute(global::System.Configuration.SettingsManageability.Roaming)]
         [global::System.Configuration.DefaultSettingValueAttribute("")]
         [global::System.Configuration.SettingsDescriptionAttribute("The user id.")]
         public string UserId {
@@ -28,7 +27,6 @@ namespace Branevik.TraLoc.Settings {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsManageabilityAttribute(global::System.Configuration.SettingsManageability.Roaming)]
         [global::System.Configuration.DefaultSettingValueAttribute("")]
         [global::System.Configuration.SettingsDescriptionAttribute("The hash of the user\'s password.")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -42,7 +40,6 @@ namespace Branevik.TraLoc.Settings {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsManageabilityAttribute(global::System.Configuration.SettingsManageability.Roaming)]
         [global::System.Configuration.DefaultSettingValueAttribute("75")]
         [global::System.Configuration.SettingsDescriptionAttribute("The JPEG compression level to use for map images. (0 - 100)")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -56,7 +53,6 @@ namespace Branevik.TraLoc.Settings {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsManageabilityAttribute(global::System.Configuration.SettingsManageability.Roaming)]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
         [global::System.Configuration.SettingsDescriptionAttribute("True if and only if the user\'s password hash should be saved in the configurati" +
             "on file.")]
@@ -71,7 +67,6 @@ namespace Branevik.TraLoc.Settings {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsManageabilityAttribute(global::System.Configuration.SettingsManageability.Roaming)]
         [global::System.Configuration.DefaultSettingValueAttribute("True")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public bool PostMap {
@@ -84,7 +79,6 @@ namespace Branevik.TraLoc.Settings {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsManageabilityAttribute(global::System.Configuration.SettingsManageability.Roaming)]
         [global::System.Configuration.DefaultSettingValueAttribute("True")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public bool PostProximities {
@@ -106,7 +100,6 @@ namespace Branevik.TraLoc.Settings {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsManageabilityAttribute(global::System.Configuration.SettingsManageability.Roaming)]
         [global::System.Configuration.DefaultSettingValueAttribute("10")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public int LabelScale {
@@ -119,7 +112,6 @@ namespace Branevik.TraLoc.Settings {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsManageabilityAttribute(global::System.Configuration.SettingsManageability.Roaming)]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public bool PostGenericMap {
@@ -132,7 +124,6 @@ namespace Branevik.TraLoc.Settings {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsManageabilityAttribute(global::System.Configuration.SettingsManageability.Roaming)]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public bool UseDetailLabels {
@@ -145,7 +136,6 @@ namespace Branevik.TraLoc.Settings {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.SettingsManageabilityAttribute(global::System.Configuration.SettingsManageability.Roaming)]
         [global::System.Configuration.DefaultSettingValueAttribute("0, 0")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public global::System.Drawing.Size WindowSize {
