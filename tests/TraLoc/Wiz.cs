@@ -12,6 +12,14 @@ namespace Branevik.Tests.TraLoc
     /// <summary>Drives TraLoc's window as a user does, against the stand-in server in-process.</summary>
     internal static class Wiz
     {
+        /// <summary>Keeps the settings the tests save (Mono: under XDG_DATA_HOME) out of the user's own.</summary>
+        static Wiz()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "traloc-settings-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dir);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
+        }
+
         public static string Report()
         {
             string path = Path.Combine(Ui.NewTraDir(), "report.tri");

@@ -238,10 +238,17 @@ namespace Branevik.TraLoc.Gui
 		{
 			int i = SelectedLine;
 			AddressData a = this.Addresses[i];
-			a.GeocodeData.SetGeocodedAddressData(a.Street, a.City, a.State, a.Zip, a.Plus4,
-				this.longitudeTextBox.Text.Trim(), this.latitudeTextBox.Text.Trim());
+			string longitude = this.longitudeTextBox.Text.Trim();
+			string latitude = this.latitudeTextBox.Text.Trim();
+			a.GeocodeData.SetGeocodedAddressData(a.Street, a.City, a.State, a.Zip, a.Plus4, longitude, latitude);
 			ShowLine(i);
 			ShowSelected();
+			if (a.GeocodeData.HasError)
+			{
+				// Keeps what was typed, so it can be corrected.
+				this.longitudeTextBox.Text = longitude;
+				this.latitudeTextBox.Text = latitude;
+			}
 		}
 
 		private void candidateBox_SelectedIndexChanged(object sender, EventArgs e)
