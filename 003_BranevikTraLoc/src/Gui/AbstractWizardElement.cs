@@ -132,7 +132,7 @@ namespace Branevik.TraLoc.Gui
 			{
 				return true;
 			}
-			this.owner.StatusBarText = msg.Split('\r', '\n')[0];
+			this.owner.StatusBarText = string.Join(" ", msg.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
 			IOUtility.ShowErrorDialog(this.owner, msg);
 			return false;
 		}

@@ -193,7 +193,16 @@ namespace Branevik.TraLoc.Gui
 		{
 			try
 			{
-				System.Diagnostics.Process.Start(AppSettings.HelpFile);
+				string help = AppSettings.HelpFile;
+				if (System.IO.Path.DirectorySeparatorChar == '/')
+				{
+					// Mono can't hand a document to the system's viewer itself; the desktop's opener does.
+					System.Diagnostics.Process.Start("xdg-open", "\"" + help.Replace('\\', '/') + "\"");
+				}
+				else
+				{
+					System.Diagnostics.Process.Start(help);
+				}
 			}
 			catch (Exception ex)
 			{
@@ -282,7 +291,7 @@ namespace Branevik.TraLoc.Gui
 			// buttonPanel
 			// 
 			buttonPanel.Dock = DockStyle.Bottom;
-			buttonPanel.Height = 40;
+			buttonPanel.Size = new Size(515, 40);
 			this.progressDescriptionLabel.Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top;
 			this.progressDescriptionLabel.Location = new Point(8, 2);
 			this.progressDescriptionLabel.Name = "progressDescriptionLabel";
