@@ -23,8 +23,7 @@ namespace Branevik.Tests.TraLoc
         {
             using (Server server = new Server(Ui.FreePort()))
             {
-                string user = Wiz.User();
-                server.Accounts.SetPaid(user, DateTime.UtcNow.AddDays(30), 10);
+                string user = Wiz.PaidUser(server);
                 Ui.Run(() =>
                 {
                     ParentWizardForm f = Wiz.Open(server);
@@ -76,8 +75,7 @@ namespace Branevik.Tests.TraLoc
         {
             using (Server server = new Server(Ui.FreePort()))
             {
-                string user = Wiz.User();
-                server.Accounts.SetPaid(user, DateTime.UtcNow.AddDays(30), 0);
+                string user = Wiz.PaidUser(server, 0);
                 Ui.Run(() =>
                 {
                     ParentWizardForm f = Wiz.Open(server);

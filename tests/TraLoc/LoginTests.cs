@@ -19,8 +19,7 @@ namespace Branevik.Tests.TraLoc
         {
             using (Server server = new Server(Ui.FreePort()))
             {
-                string user = Wiz.User();
-                server.Accounts.SetPaid(user, DateTime.UtcNow.AddDays(30), 10);
+                string user = Wiz.PaidUser(server);
                 Ui.Run(() =>
                 {
                     ParentWizardForm f = Wiz.Open(server);
@@ -44,8 +43,7 @@ namespace Branevik.Tests.TraLoc
         {
             using (Server server = new Server(Ui.FreePort()))
             {
-                string user = Wiz.User();
-                server.Accounts.SetPaid(user, DateTime.UtcNow.AddDays(30), 10);
+                string user = Wiz.PaidUser(server);
                 Ui.Run(() =>
                 {
                     ParentWizardForm f = Wiz.Open(server);
@@ -66,8 +64,7 @@ namespace Branevik.Tests.TraLoc
         {
             using (Server server = new Server(Ui.FreePort()))
             {
-                string user = Wiz.User();
-                server.Accounts.SetPaid(user, DateTime.UtcNow.AddDays(30), 10);
+                string user = Wiz.PaidUser(server);
                 Ui.Run(() =>
                 {
                     ParentWizardForm f = Wiz.Open(server);
@@ -103,8 +100,7 @@ namespace Branevik.Tests.TraLoc
         {
             using (Server server = new Server(Ui.FreePort()))
             {
-                string user = Wiz.User();
-                server.Accounts.SetPaid(user, DateTime.UtcNow.AddDays(30), 10);
+                string user = Wiz.PaidUser(server);
                 Ui.Run(() =>
                 {
                     ParentWizardForm f = Wiz.Open(server);

@@ -87,5 +87,13 @@ namespace Branevik.Tests.TraLoc
         {
             return "u" + Guid.NewGuid().ToString("N").Substring(0, 12);
         }
+
+        /// <summary>A new user whose account a test's in-process call sets paid.</summary>
+        public static string PaidUser(Server server, int maps = 10)
+        {
+            string user = User();
+            server.Accounts.SetPaid(user, DateTime.UtcNow.AddDays(30), maps);
+            return user;
+        }
     }
 }
