@@ -74,9 +74,9 @@ namespace Branevik.StandInServer
             for (int i = 0; i < 3; i++)
             {
                 summary.AppendFormat(Inv, "{0}: {1} sales, absorption rate {2:0.00} sales per month, {3} active listings, {4:0.00} months of supply, " +
-                    "median sale price {5}, median sale price {6:0.00}% of list price, median list price {7}.\r\n",
+                    "median sale price {5:0.##} ({6:0.00}% of list price), median days on market {7:0.##}, median list price {8}.\r\n",
                     Periods[i], inventory[i].sold, inventory[i].absorption_rate, inventory[i].active, inventory[i].months_of_supply,
-                    medians[i].sale_prices, medians[i].ratios, medians[i].list_prices);
+                    medians[i].sale_prices, medians[i].ratios, medians[i].real_doms, medians[i].list_prices);
             }
 
             return new CreateMarketConditionReportResult
@@ -97,7 +97,7 @@ namespace Branevik.StandInServer
                     Chart("Total Sales", "{0} sales", inventory.Select(a => (double)a.sold)),
                     Chart("Absorption Rate", "{0:0.00} sales per month", inventory.Select(a => (double)a.absorption_rate)),
                     Chart("Months of Supply", "{0:0.00} months", inventory.Select(a => (double)a.months_of_supply)),
-                    Chart("Median Sale Price", "{0:0}", medians.Select(m => (double)m.sale_prices)),
+                    Chart("Median Sale Price", "{0:0.##}", medians.Select(m => (double)m.sale_prices)),
                     Chart("Median Days on Market", "{0:0.#} days", medians.Select(m => (double)m.real_doms))
                 }
             };
