@@ -63,9 +63,8 @@ namespace Branevik.StandInServer
                 }
             }
 
-            List<Listing> current = Active(market, d), yearSales = Sales(market, ends[0], d);
-            clsCountHighLowArray listings = CountHighLow(current.Select(l => l.ListPrice));
-            clsCountHighLowArray sold = CountHighLow(yearSales.Select(l => l.SalePrice));
+            clsCountHighLowArray listings = CountHighLow(Active(market, d).Select(l => l.ListPrice));
+            clsCountHighLowArray sold = CountHighLow(Sales(market, ends[0], d).Select(l => l.SalePrice));
 
             StringBuilder summary = new StringBuilder();
             summary.AppendFormat(Inv, "Market analysis as of {0:yyyy-MM-dd}; pending sales are {1}counted as sales.\r\n", d, countPendingAsSold ? "" : "not ");
