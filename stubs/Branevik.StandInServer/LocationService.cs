@@ -17,9 +17,8 @@ namespace Branevik.StandInServer
         /// <summary>Each user's password hash, kept from the user's first sign-in.</summary>
         private readonly ConcurrentDictionary<string, string> passwords = new ConcurrentDictionary<string, string>();
         private readonly ConcurrentDictionary<string, string> secretAnswers = new ConcurrentDictionary<string, string>();
-        /// <summary>Read from beside the exe's original location (CodeBase), which a shadow copy keeps.</summary>
         private readonly Lazy<string[][]> gazetteer = new Lazy<string[][]>(() =>
-            File.ReadAllLines(Path.Combine(Path.GetDirectoryName(new Uri(typeof(StandInServer).Assembly.CodeBase).LocalPath), "data", "gazetteer.csv")).Skip(1).Where(l => l.Length > 0).Select(l => l.Split(',')).ToArray());
+            File.ReadAllLines(StandInServer.DataFile("gazetteer.csv")).Skip(1).Where(l => l.Length > 0).Select(l => l.Split(',')).ToArray());
 
         public LocationService(StandInServer server)
         {

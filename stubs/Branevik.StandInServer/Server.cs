@@ -86,9 +86,10 @@ namespace Branevik.StandInServer
             thread.Start();
         }
 
+        /// <summary>A file of data/ beside the exe's original location (CodeBase), which a shadow copy keeps.</summary>
         public static string DataFile(string name)
         {
-            return Path.Combine(Path.GetDirectoryName(typeof(StandInServer).Assembly.Location), "data", name);
+            return Path.Combine(Path.GetDirectoryName(new Uri(typeof(StandInServer).Assembly.CodeBase).LocalPath), "data", name);
         }
 
         private void Serve()
