@@ -561,9 +561,8 @@ namespace Branevik.TraLoc.Gui
         /// used in the save image dialog's file name.</returns>
         private ImageFormat GetSelectedImageFormat(SaveFileDialog saveImageDialog)
         {
-            string name = saveImageDialog.FileName;
-            // These extension tests are case-sensitive, so a name ending in ".JPG" falls through
-            // to the filter index.
+            string name = saveImageDialog.FileName.ToLowerInvariant();
+            // Lower-cased, so a name ending in ".JPG" is saved as JPEG too.
             if (name.EndsWith(".jpg") || name.EndsWith(".jpeg") ||
                 name.EndsWith(".jpe") || name.EndsWith(".jfif"))
             {
