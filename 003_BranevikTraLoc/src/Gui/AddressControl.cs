@@ -212,7 +212,12 @@ namespace Branevik.TraLoc.Gui
 		/// <summary>The map page for the selected addresses (the subject first), or null to stay.</summary>
 		private AbstractWizardElement CreateMapPage(AddressData[] selected)
 		{
-			IOUtility.ShowErrorDialog(this.owner, "The addresses are ready, but the map page is not part of this version yet.");
+			MapControl map = new MapControl(this, this.owner, selected);
+			if (map.RetrieveMap())
+			{
+				return map;
+			}
+			map.Dispose();
 			return null;
 		}
 
