@@ -51,6 +51,7 @@ namespace Branevik.StandInServer
                     string old;
                     passwords.TryRemove(user, out old);
                     return new LoginResultProxy { LoginIsValid = true, ExpireDate = server.Accounts.Get(user).ExpireDate };
+                case "GetMap": return GetMap(call);
                 case "MassGeocode":
                     return MassGeocode(user, Text(call, "passwordHash"),
                         call.Element(XName.Get("addresses", Namespace)).Elements().Select(e => e.Value).ToArray());
