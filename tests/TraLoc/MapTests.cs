@@ -27,7 +27,7 @@ namespace Branevik.Tests.TraLoc
             s.SavePassword = false;
             s.UseDetailLabels = details;
             s.PostMap = s.PostProximities = true;
-            s.PostGenericMap = slots.Length > 1;
+            s.PostGenericMap = false;
             ParentWizardForm f = Wiz.Open(server, s);
             File.WriteAllLines(f.ReportFile, new[] { "TYPE|URAR", "ADDRESS|TYPE_HOME|0|Subject|1 Main St|Springfield|IL|62701|||",
                 "ADDRESS|TYPE_COMP|1|Comp 1|2 Oak Ave|Springfield|IL|62702|||", "ADDRESS|TYPE_COMP|2|Comp 2|3 Elm St|Springfield|IL|62703|||",
@@ -104,6 +104,9 @@ namespace Branevik.Tests.TraLoc
                     Assert.Equal(arrow, comp2.Arrow.Position);
                     Assert.Same(comp2.Label, editor.SelectedLabel);
                     Assert.Equal(2, Wiz.Get<ListBox>(page, "addressList").SelectedIndex);
+                    Mouse(editor.ImageBoundingBox, "OnMouseDown", new Point(3, 3));
+                    Assert.Null(editor.SelectedLabel);
+                    Assert.Equal(-1, Wiz.Get<ListBox>(page, "addressList").SelectedIndex);
 
                     // Saved PNG and JPEG show the moved label's white box on the map.
                     foreach (string name in new[] { "map.png", "map.jpg" })
@@ -117,6 +120,7 @@ namespace Branevik.Tests.TraLoc
                         }
                     }
 
+                    f.TraStreetSettings.PostGenericMap = true;
                     Wiz.Click(page, "postButton");
                     Assert.Equal("The map was posted to the report.", Ui.LastDialog);
                     string[][] lines = TraToolkit.ReadLines(f.ReportFile).ToArray();
@@ -136,6 +140,83 @@ namespace Branevik.Tests.TraLoc
                     Wiz.Click(f, "nextButton");
                     Assert.IsType<AddressControl>(f.CurrentElement);
                     Assert.StartsWith("Your account has no map lookups remaining.", Ui.LastDialog);
+                    f.Dispose();
+                });
+            }
+        }
+
+        [Fact]
+        public void TopmostLabelIsHitAndSelectionRaisesIt()
+        {
+            Ui.Run(() =>
+            {
+                using (ImageEditor editor = new ImageEditor(new Bitmap(300, 200), true))
+                {
+                    TextLabel a = new TextLabel("A", 1f) { Position = new Point(100, 100) };
+                    TextLabel b = new TextLabel("B", 1f) { Position = new Point(108, 100) };
+                    editor.AddPositionable(a);
+                    editor.AddPositionable(b);
+                    List<AbstractLabel> seen = new List<AbstractLabel>();
+                    editor.PositionableSelected += (previous, current) => seen.Add(current);
+                    Assert.Same(b, editor.GetPositionable(new Point(104, 100)));
+                    Assert.Same(a, editor.GetPositionable(new Point(95, 100)));
+                    editor.SelectedLabel = a;
+                    Assert.True(a.Selected);
+                    Assert.Same(a, editor.GetPositionable(new Point(104, 100)));
+                    editor.SelectedLabel = null;
+                    Assert.False(a.Selected);
+                    Assert.Equal(new AbstractLabel[] { a, null }, seen);
+                    Assert.IsType<CompassLabel>(editor.GetPositionable(new Point(275, 157)));
+                    Assert.Null(editor.GetPositionable(new Point(20, 20)));
+                }
+            });
+        }
+
+        [Theory]
+        [InlineData("map.PNG", 1, "Png")]
+        [InlineData("map.Jpeg", 3, "Jpeg")]
+        [InlineData("map", 3, "Png")]
+        [InlineData("map.img", 4, "Tiff")]
+        [InlineData("map", 9, "Jpeg")]
+        public void ImageFormatFollowsTheExtensionThenTheFilter(string file, int filter, string format)
+        {
+            Ui.Run(() =>
+            {
+                using (ImageEditor editor = new ImageEditor(null, false))
+                using (SaveFileDialog d = new SaveFileDialog { Filter = "1|*.1|2|*.2|3|*.3|4|*.4|5|*.5", FileName = file, FilterIndex = filter })
+                {
+                    object chosen = typeof(ImageEditor).GetMethod("GetSelectedImageFormat", Private).Invoke(editor, new object[] { d });
+                    Assert.Equal(format, chosen.ToString());
+                }
+            });
+        }
+
+        [Fact]
+        public void PostSetsOnlyTheChosenSlotsTheReportHas()
+        {
+            using (Server server = new Server(Ui.FreePort()))
+            {
+                string user = Wiz.User();
+                server.Accounts.SetPaid(user, DateTime.UtcNow.AddDays(30), 5);
+                Ui.Run(() =>
+                {
+                    ParentWizardForm f = OpenMap(server, user, true, "MAP_GENERAL_1");
+                    MapControl page = Assert.IsType<MapControl>(f.CurrentElement);
+
+                    // A details label moves away from its point and stays joined to it.
+                    DetailsLabel label = Assert.IsType<DetailsLabel>(Field<CoordsContainer>(page, "coords").Addresses[1].Label);
+                    ImageEditor editor = Wiz.Get<ImageEditor>(page, "ImageEditor");
+                    Point point = label.Position, from = label.LabelPosition;
+                    Mouse(editor.ImageBoundingBox, "OnMouseDown", from);
+                    Mouse(editor.ImageBoundingBox, "OnMouseUp", from + new Size(-50, 20));
+                    Assert.Equal(new[] { point, from + new Size(-50, 20) }, new[] { label.Position, label.LabelPosition });
+
+                    f.TraStreetSettings.PostProximities = false;
+                    Wiz.Click(f, "nextButton");
+                    f.TraStreetSettings.PostGenericMap = true;
+                    Wiz.Click(f, "nextButton");
+                    Assert.Equal(new[] { "IMAGE|MAP_GENERAL_1" }, TraToolkit.ReadLines(f.ReportFile)
+                        .Where(l => l[0] == "IMAGE" || l[0] == "PROXIMITY").Select(l => l[0] + "|" + l[1]));
                     f.Dispose();
                 });
             }
