@@ -1,3 +1,4 @@
+using System.Net;
 using Branevik.LocationProxyClient.LocationService;
 
 namespace Branevik.LocationProxyClient
@@ -9,6 +10,8 @@ namespace Branevik.LocationProxyClient
         private readonly LatLong[] points;
         private readonly int width;
         private readonly int height;
+        private volatile bool cancelled;
+        private volatile Service service;
 
         public MapRetriever(LocationProxyClientConfig config, LatLong[] points, int width, int height)
         {
@@ -18,11 +21,29 @@ namespace Branevik.LocationProxyClient
             this.height = height;
         }
 
+        /// <summary>The map; throws WebException (RequestCanceled) once cancelled, so a cancelled
+        /// request that has not gone out yet uses no map.</summary>
         public GetMapResultWrapper GetMap()
         {
-            using (Service service = config.CreateService())
+            using (Service s = config.CreateService())
             {
-                return service.GetMap(config.UserId, config.Password, points, width, height);
+                service = s;
+                if (cancelled)
+                {
+                    throw new WebException("The map request was cancelled.", WebExceptionStatus.RequestCanceled);
+                }
+                return s.GetMap(config.UserId, config.Password, points, width, height);
+            }
+        }
+
+        /// <summary>Aborts the request from any thread.</summary>
+        public void Cancel()
+        {
+            cancelled = true;
+            Service s = service;
+            if (s != null)
+            {
+                s.Abort();
             }
         }
     }

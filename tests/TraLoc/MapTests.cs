@@ -221,5 +221,29 @@ namespace Branevik.Tests.TraLoc
                 });
             }
         }
+
+        [Fact]
+        public void MapCancelledWhileWaitingItsTurnUsesNoMap()
+        {
+            using (Server server = new Server(Ui.FreePort()))
+            {
+                string user = Wiz.User();
+                server.Accounts.SetPaid(user, DateTime.UtcNow.AddDays(30), 6);
+                Ui.Run(() =>
+                {
+                    ParentWizardForm f = OpenMap(server, user, false);
+                    Wiz.Command(f, "newMapLookupItem");
+                    Timer t = new Timer { Interval = 1000 };
+                    t.Tick += (s, e) => { t.Dispose(); Wiz.Click(f, "cancelButton"); };
+                    t.Start();
+                    Wiz.Click(f, "nextButton");
+                    Assert.IsType<AddressControl>(f.CurrentElement);
+                    Assert.Equal("Map retrieval cancelled.", f.StatusBarText);
+                    Ui.Pump(3000);
+                    Assert.Equal(1, server.Accounts.Get(user).LookupsRemaining);
+                    f.Dispose();
+                });
+            }
+        }
     }
 }

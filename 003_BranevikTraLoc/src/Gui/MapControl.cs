@@ -38,8 +38,8 @@ namespace Branevik.TraLoc.Gui
             this.InitializeComponent();
             this.Title = "Map";
             this.Description = "Drag the labels where you want them, then save the image or post it to the report.";
-            AddressData subject = Array.Find(selected, a => a.TraAddrType == TraAddressType.TYPE_HOME)
-                ?? new AddressData(TraAddressType.TYPE_HOME, 0, "", "", "", "", "", "", "", "");
+            // The Address page puts the subject first; LabelScale is in tenths of the labels' size.
+            AddressData subject = selected[0];
             this.coords = new CoordsContainer(subject.Street, subject.City, subject.State, subject.Zip, subject.Plus4,
                 subject.FormattedAddress, selected, owner, owner.TraStreetSettings.LabelScale / 10f);
             foreach (LocResultData addr in this.coords.Addresses)
@@ -65,6 +65,7 @@ namespace Branevik.TraLoc.Gui
             {
                 BusyControlThreadedRetriever<GetMapResultWrapper> retriever = new BusyControlThreadedRetriever<GetMapResultWrapper>(
                     this.owner, busy, new ArglessGenericMethod<GetMapResultWrapper>(delayed.GetMap));
+                busy.Data.CancelEvent += new MethodInvoker(mapper.Cancel);
                 retriever.Exec();
                 lastMapTime = DateTime.UtcNow;
                 // A granted map may leave no maps; only a refused one (no URL) is checked for them.
@@ -267,7 +268,7 @@ namespace Branevik.TraLoc.Gui
             this.sidePanel.Controls.Add(this.saveButton);
             this.sidePanel.Controls.Add(this.postButton);
             this.sidePanel.Dock = DockStyle.Right;
-            this.sidePanel.Width = 200;
+            this.sidePanel.Width = 280;
             this.Controls.Add(this.sidePanel);
             this.Name = "MapControl";
             this.Size = new Size(600, 400);
