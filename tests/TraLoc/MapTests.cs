@@ -76,9 +76,8 @@ namespace Branevik.Tests.TraLoc
         {
             using (Server server = new Server(Ui.FreePort()))
             {
-                string user = Wiz.User();
+                string user = Wiz.PaidUser(server, 7);
                 string dir = Ui.NewTraDir();
-                server.Accounts.SetPaid(user, DateTime.UtcNow.AddDays(30), 7);
                 Ui.Run(() =>
                 {
                     ParentWizardForm f = OpenMap(server, user, false, "MAP_LOCATION", "MAP_GENERAL_1");
@@ -196,8 +195,7 @@ namespace Branevik.Tests.TraLoc
         {
             using (Server server = new Server(Ui.FreePort()))
             {
-                string user = Wiz.User();
-                server.Accounts.SetPaid(user, DateTime.UtcNow.AddDays(30), 5);
+                string user = Wiz.PaidUser(server, 5);
                 Ui.Run(() =>
                 {
                     ParentWizardForm f = OpenMap(server, user, true, "MAP_GENERAL_1");
@@ -227,8 +225,7 @@ namespace Branevik.Tests.TraLoc
         {
             using (Server server = new Server(Ui.FreePort()))
             {
-                string user = Wiz.User();
-                server.Accounts.SetPaid(user, DateTime.UtcNow.AddDays(30), 6);
+                string user = Wiz.PaidUser(server, 6);
                 Ui.Run(() =>
                 {
                     ParentWizardForm f = OpenMap(server, user, false);
