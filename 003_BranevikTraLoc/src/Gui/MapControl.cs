@@ -191,7 +191,7 @@ namespace Branevik.TraLoc.Gui
         /// Saves the final-size map as JPEG in TRA's private folder and sets it into the report's
         /// map slots the settings choose (that the report has), and each comparable's proximity.
         /// </summary>
-        internal void Post()
+        private void Post()
         {
             TraStreetConfig settings = this.owner.TraStreetSettings;
             string report = this.owner.ReportFile;
