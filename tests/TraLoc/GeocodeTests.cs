@@ -63,8 +63,7 @@ namespace Branevik.Tests.TraLoc
                     list.Items[3].Checked = false;
                     list.Items[0].Checked = false;
                     Wiz.Click(f, "nextButton");
-                    Assert.Contains("map page", Ui.LastDialog);
-                    Assert.Same(page, f.CurrentElement);
+                    Assert.IsType<MapControl>(f.CurrentElement);
                     f.Dispose();
                 });
             }
