@@ -11,15 +11,16 @@ namespace Branevik.TraLoc
     public static class Program
     {
         /// <summary>
-        /// Starts TraLoc on the report file that TRA's Services-menu script passes as the first
-        /// argument. A missing or unreadable report is reported and TraLoc ends.
+        /// Starts TraLoc on the report file that TRA's Services-menu script passes as the last
+        /// argument (after the customer id and password hash, which TraLoc does not use). A missing
+        /// or unreadable report is reported and TraLoc ends.
         /// </summary>
         [STAThread]
         public static int Main(string[] args)
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            string report = args.Length > 0 ? args[0] : null;
+            string report = args.Length > 0 ? args[args.Length - 1] : null;
             try
             {
                 if (report == null)
