@@ -95,11 +95,9 @@ namespace Branevik.StandInServer
             }
         }
 
-        /// <summary>Read from beside the exe's original location (CodeBase), which a shadow copy keeps.</summary>
         private static IEnumerable<string[]> Directory()
         {
-            string dir = System.IO.Path.GetDirectoryName(new Uri(typeof(StandInServer).Assembly.CodeBase).LocalPath);
-            foreach (string line in System.IO.File.ReadAllLines(System.IO.Path.Combine(dir, "data", "mls-directory.txt")))
+            foreach (string line in System.IO.File.ReadAllLines(StandInServer.DataFile("mls-directory.txt")))
             {
                 if (line.Length > 0 && !line.StartsWith("#")) yield return line.Split('|');
             }

@@ -206,6 +206,7 @@ namespace Branevik.Tests.Mc1004
             IntroWizardControl intro = (IntroWizardControl)Page;
             Next();
             BusyWizardControl busy = (BusyWizardControl)Page;
+            System.Threading.Thread.Sleep(500); // the answer arrives before Cancel is pressed
             Next();
             Assert.Same(intro, Page);
             Assert.True(busy.IsDisposed);

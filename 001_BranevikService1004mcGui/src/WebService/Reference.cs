@@ -2,6 +2,7 @@
 // Only the members the wizard calls.
 namespace Branevik.Service1004mc.WebService {
     using System;
+    using System.Collections.Generic;
     using System.ComponentModel;
     using System.Threading;
     using System.Web.Services;
@@ -44,13 +45,16 @@ namespace Branevik.Service1004mc.WebService {
             }
             this.InvokeAsync("GetMlsDirectoryStatesListing", new object[] {
                         customerId,
-                        passwordHash}, this.GetMlsDirectoryStatesListingOperationCompleted, userState);
+                        passwordHash}, this.GetMlsDirectoryStatesListingOperationCompleted, this.BeginAsyncCall(userState));
         }
 
         private void OnGetMlsDirectoryStatesListingOperationCompleted(object arg) {
             if ((this.GetMlsDirectoryStatesListingCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.GetMlsDirectoryStatesListingCompleted(this, new GetMlsDirectoryStatesListingCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                AsyncCall call = ((AsyncCall)(invokeArgs.UserState));
+                if (this.EndAsyncCall(call)) {
+                    this.GetMlsDirectoryStatesListingCompleted(this, new GetMlsDirectoryStatesListingCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled || call.Cancelled, call.UserState));
+                }
             }
         }
 
@@ -74,13 +78,16 @@ namespace Branevik.Service1004mc.WebService {
             this.InvokeAsync("GetMlsDirectoryListing", new object[] {
                         customerId,
                         passwordHash,
-                        state}, this.GetMlsDirectoryListingOperationCompleted, userState);
+                        state}, this.GetMlsDirectoryListingOperationCompleted, this.BeginAsyncCall(userState));
         }
 
         private void OnGetMlsDirectoryListingOperationCompleted(object arg) {
             if ((this.GetMlsDirectoryListingCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.GetMlsDirectoryListingCompleted(this, new GetMlsDirectoryListingCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                AsyncCall call = ((AsyncCall)(invokeArgs.UserState));
+                if (this.EndAsyncCall(call)) {
+                    this.GetMlsDirectoryListingCompleted(this, new GetMlsDirectoryListingCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled || call.Cancelled, call.UserState));
+                }
             }
         }
 
@@ -114,18 +121,56 @@ namespace Branevik.Service1004mc.WebService {
                         marketListingsBase64,
                         condoListingsBase64,
                         rentalListingsBase64,
-                        marketAnalysisDate}, this.CreateMarketConditionReportOperationCompleted, userState);
+                        marketAnalysisDate}, this.CreateMarketConditionReportOperationCompleted, this.BeginAsyncCall(userState));
         }
 
         private void OnCreateMarketConditionReportOperationCompleted(object arg) {
             if ((this.CreateMarketConditionReportCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.CreateMarketConditionReportCompleted(this, new CreateMarketConditionReportCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                AsyncCall call = ((AsyncCall)(invokeArgs.UserState));
+                if (this.EndAsyncCall(call)) {
+                    this.CreateMarketConditionReportCompleted(this, new CreateMarketConditionReportCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled || call.Cancelled, call.UserState));
+                }
             }
         }
 
+        /// <summary>
+        /// Cancels the pending calls made with this user state. Mono would still hand the answer of
+        /// a call cancelled after that answer arrived to the Completed event as not cancelled; each
+        /// call's user state is therefore wrapped, so its one Completed event reports it cancelled,
+        /// as .NET does.
+        /// </summary>
         public new void CancelAsync(object userState) {
-            base.CancelAsync(userState);
+            List<AsyncCall> calls;
+            lock (this.asyncCalls) {
+                calls = this.asyncCalls.FindAll(c => object.Equals(c.UserState, userState));
+            }
+            foreach (AsyncCall call in calls) {
+                call.Cancelled = true;
+                base.CancelAsync(call);
+            }
+        }
+
+        private readonly List<AsyncCall> asyncCalls = new List<AsyncCall>();
+
+        private class AsyncCall {
+            public object UserState;
+            public bool Cancelled;
+        }
+
+        private AsyncCall BeginAsyncCall(object userState) {
+            AsyncCall call = new AsyncCall { UserState = userState };
+            lock (this.asyncCalls) {
+                this.asyncCalls.Add(call);
+            }
+            return call;
+        }
+
+        /// <summary>False when the call's Completed event was already raised.</summary>
+        private bool EndAsyncCall(AsyncCall call) {
+            lock (this.asyncCalls) {
+                return this.asyncCalls.Remove(call);
+            }
         }
     }
 
