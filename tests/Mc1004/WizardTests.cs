@@ -46,11 +46,6 @@ namespace Branevik.Tests.Mc1004
 
         private void Start()
         {
-            // Mono posts every WindowsFormsSynchronizationContext through one control made on the first
-            // UI thread, which a later Ui.Run thread no longer pumps: give this thread its own.
-            Control marshal = new Control();
-            marshal.CreateControl();
-            typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, marshal);
             form = new WizardForm(settings);
             Service service = new Service { Url = server.Url1004mc };
             form.SetCurrentControl(new IntroWizardControl(settings, new TraToolkit(), form, service, "c1", "h1", report), false);

@@ -26,6 +26,11 @@ namespace Branevik.Tests
             Thread thread = new Thread(() =>
             {
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                // Mono posts every WindowsFormsSynchronizationContext through one control made on the
+                // first UI thread, which a later Run no longer pumps: give this thread its own.
+                Control marshal = new Control();
+                marshal.CreateControl();
+                typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, marshal);
                 System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 50 };
                 closer.Tick += (s, e) => CloseMessageBoxes();
                 closer.Start();
