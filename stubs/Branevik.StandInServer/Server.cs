@@ -80,6 +80,7 @@ namespace Branevik.StandInServer
             BaseUrl = string.Format("http://127.0.0.1:{0}/", port);
             services["/1004mc/Service.asmx"] = new Service1004mc(this);
             services["/location/Service.asmx"] = new LocationService(this);
+            Files["1004mc-guide.htm"] = File.ReadAllBytes(DataFile("1004mc-guide.htm"));
             listener.Prefixes.Add(BaseUrl);
             listener.Start();
             thread = new Thread(Serve) { IsBackground = true };
@@ -119,7 +120,7 @@ namespace Branevik.StandInServer
                 SoapService service;
                 if (context.Request.HttpMethod == "GET" && path.StartsWith("/files/") && Files.TryGetValue(path.Substring(7), out file))
                 {
-                    response.ContentType = "application/octet-stream";
+                    response.ContentType = path.EndsWith(".htm") ? "text/html" : "application/octet-stream";
                     Write(response, file);
                 }
                 else if (context.Request.HttpMethod == "POST" && services.TryGetValue(path, out service))

@@ -87,7 +87,7 @@ namespace Branevik.Service1004mc.Properties {
         }
         
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8731/1004mc/Help.html")]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8731/files/1004mc-guide.htm")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public string HelpUrl {
             get {
