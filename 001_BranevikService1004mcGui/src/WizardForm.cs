@@ -5,10 +5,11 @@ using Branevik.Service1004mc.Util;
 
 namespace Branevik.Service1004mc.Gui {
   /// <summary>
-  /// The wizard's window: one page at a time above the Back and Next buttons and a status line
-  /// with the account's expiry date and lookups remaining.
+  /// The wizard's window: one page at a time above the Help, Back and Next buttons and a status
+  /// line with the account's expiry date and lookups remaining.
   /// </summary>
   public class WizardForm : Form {
+    private readonly AppHelper settings;
     private WizardControlBase currentControl;
 
     /// <summary>
@@ -56,6 +57,14 @@ namespace Branevik.Service1004mc.Gui {
       }
     }
 
+    private void helpButton_Click(object sender, EventArgs e) {
+      try {
+        System.Diagnostics.Process.Start(settings.HelpUrl);
+      } catch (Exception ex) {
+        AppHelper.HandleException(this, ex);
+      }
+    }
+
     /// <summary>
     /// A pending call that can be cancelled is cancelled before the window closes.
     /// </summary>
@@ -67,6 +76,7 @@ namespace Branevik.Service1004mc.Gui {
 
     public WizardForm(AppHelper settings) {
       InitializeComponent();
+      this.settings = settings;
       Text = settings.VendorInfo.ProductName;
       // Mono draws the pages' 8.25 pt face with a wider font and would scale every page past its
       // fixed 477x401; at 7.5 pt that font measures the 6x13 the pages were laid out for.
@@ -85,6 +95,7 @@ namespace Branevik.Service1004mc.Gui {
       this.backButton = new Button();
       this.nextButton = new Button();
       this.statusLabel = new Label();
+      Button helpButton = new Button();
       Label separatorLabel = new Label();
       this.SuspendLayout();
       // 
@@ -101,6 +112,15 @@ namespace Branevik.Service1004mc.Gui {
       separatorLabel.Location = new Point(0, 401);
       separatorLabel.Name = "separatorLabel";
       separatorLabel.Size = new Size(477, 2);
+      // 
+      // helpButton
+      // 
+      helpButton.Location = new Point(12, 411);
+      helpButton.Name = "helpButton";
+      helpButton.Size = new Size(75, 23);
+      helpButton.TabIndex = 3;
+      helpButton.Text = "&Help";
+      helpButton.Click += new EventHandler(this.helpButton_Click);
       // 
       // backButton
       // 
@@ -135,6 +155,7 @@ namespace Branevik.Service1004mc.Gui {
       this.ClientSize = new Size(477, 463);
       this.Controls.Add(this.pagePanel);
       this.Controls.Add(separatorLabel);
+      this.Controls.Add(helpButton);
       this.Controls.Add(this.backButton);
       this.Controls.Add(this.nextButton);
       this.Controls.Add(this.statusLabel);
