@@ -50,7 +50,8 @@ namespace Branevik.StandInServer
                     }
                     string old;
                     passwords.TryRemove(user, out old);
-                    return new LoginResultProxy { LoginIsValid = true, ExpireDate = server.Accounts.Get(user).ExpireDate };
+                    Account account = server.Accounts.Get(user);
+                    return new LoginResultProxy { LoginIsValid = true, ExpireDate = account.ExpireDate, Expired = account.Expired, MapsRemainingAfterOp = account.LookupsRemaining };
                 case "GetMap": return GetMap(call);
                 case "MassGeocode":
                     return MassGeocode(user, Text(call, "passwordHash"),

@@ -42,11 +42,8 @@ namespace Branevik.TraOleNet
     /// the report's cell names.</summary>
     public class MapFileManager
     {
-        public readonly string ReportType;
-
         public MapFileManager(TraSettings settings, string reportType)
         {
-            ReportType = reportType;
         }
     }
 

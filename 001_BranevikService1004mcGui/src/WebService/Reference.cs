@@ -49,10 +49,10 @@ namespace Branevik.Service1004mc.WebService {
         }
 
         private void OnGetMlsDirectoryStatesListingOperationCompleted(object arg) {
-            if ((this.GetMlsDirectoryStatesListingCompleted != null)) {
-                InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                AsyncCall call = ((AsyncCall)(invokeArgs.UserState));
-                if (this.EndAsyncCall(call)) {
+            InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
+            AsyncCall call = ((AsyncCall)(invokeArgs.UserState));
+            if (this.EndAsyncCall(call)) {
+                if ((this.GetMlsDirectoryStatesListingCompleted != null)) {
                     this.GetMlsDirectoryStatesListingCompleted(this, new GetMlsDirectoryStatesListingCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled || call.Cancelled, call.UserState));
                 }
             }
@@ -82,10 +82,10 @@ namespace Branevik.Service1004mc.WebService {
         }
 
         private void OnGetMlsDirectoryListingOperationCompleted(object arg) {
-            if ((this.GetMlsDirectoryListingCompleted != null)) {
-                InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                AsyncCall call = ((AsyncCall)(invokeArgs.UserState));
-                if (this.EndAsyncCall(call)) {
+            InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
+            AsyncCall call = ((AsyncCall)(invokeArgs.UserState));
+            if (this.EndAsyncCall(call)) {
+                if ((this.GetMlsDirectoryListingCompleted != null)) {
                     this.GetMlsDirectoryListingCompleted(this, new GetMlsDirectoryListingCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled || call.Cancelled, call.UserState));
                 }
             }
@@ -125,10 +125,10 @@ namespace Branevik.Service1004mc.WebService {
         }
 
         private void OnCreateMarketConditionReportOperationCompleted(object arg) {
-            if ((this.CreateMarketConditionReportCompleted != null)) {
-                InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                AsyncCall call = ((AsyncCall)(invokeArgs.UserState));
-                if (this.EndAsyncCall(call)) {
+            InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
+            AsyncCall call = ((AsyncCall)(invokeArgs.UserState));
+            if (this.EndAsyncCall(call)) {
+                if ((this.CreateMarketConditionReportCompleted != null)) {
                     this.CreateMarketConditionReportCompleted(this, new CreateMarketConditionReportCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled || call.Cancelled, call.UserState));
                 }
             }
