@@ -181,7 +181,7 @@ namespace Branevik.Service1004mc.Gui
 			try
 			{
 				// Open the online help in the default browser window.
-				Process.Start(settings.HelpUrl);		
+				IOUtility.OpenWithSystem(settings.HelpUrl);		
 			}
 			catch (Exception ex)
 			{

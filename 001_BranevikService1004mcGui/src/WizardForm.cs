@@ -59,7 +59,7 @@ namespace Branevik.Service1004mc.Gui {
 
     private void helpButton_Click(object sender, EventArgs e) {
       try {
-        System.Diagnostics.Process.Start(settings.HelpUrl);
+        Branevik.Lib.Util.IOUtility.OpenWithSystem(settings.HelpUrl);
       } catch (Exception ex) {
         AppHelper.HandleException(this, ex);
       }

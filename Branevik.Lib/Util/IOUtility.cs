@@ -17,6 +17,22 @@ namespace Branevik.Lib.Util
         }
 
         /// <summary>
+        /// Opens a file or address with the system's program for it. Mono can't hand one to the
+        /// system's viewer itself; the desktop's opener does.
+        /// </summary>
+        public static void OpenWithSystem(string target)
+        {
+            if (Path.DirectorySeparatorChar == '/')
+            {
+                System.Diagnostics.Process.Start("xdg-open", "\"" + target.Replace('\\', '/') + "\"");
+            }
+            else
+            {
+                System.Diagnostics.Process.Start(target);
+            }
+        }
+
+        /// <summary>
         /// Returns prefix + a number + "." + extension for the first number whose file does not
         /// exist yet, and creates that file so no other caller takes the same path.
         /// </summary>

@@ -303,7 +303,7 @@ namespace Branevik.TraLoc.Gui {
 		/// </summary>
 		private void linkLabel_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
 			try {
-				System.Diagnostics.Process.Start(e.Link.LinkData.ToString());
+				Branevik.Lib.Util.IOUtility.OpenWithSystem(e.Link.LinkData.ToString());
 			}  catch (Exception ex) {
 				Helper.HandleException(this, ex);
 			}

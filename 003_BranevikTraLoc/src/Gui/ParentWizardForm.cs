@@ -193,16 +193,7 @@ namespace Branevik.TraLoc.Gui
 		{
 			try
 			{
-				string help = AppSettings.HelpFile;
-				if (System.IO.Path.DirectorySeparatorChar == '/')
-				{
-					// Mono can't hand a document to the system's viewer itself; the desktop's opener does.
-					System.Diagnostics.Process.Start("xdg-open", "\"" + help.Replace('\\', '/') + "\"");
-				}
-				else
-				{
-					System.Diagnostics.Process.Start(help);
-				}
+				Branevik.Lib.Util.IOUtility.OpenWithSystem(AppSettings.HelpFile);
 			}
 			catch (Exception ex)
 			{
