@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Branevik.Lib.Util;
@@ -23,6 +24,10 @@ namespace Branevik.Tests.TraLoc
                 Ui.Run(() =>
                 {
                     ParentWizardForm f = Wiz.Open(server);
+                    GradientLabel title = Wiz.Get<GradientLabel>(f, "titleLabel");
+                    title.Dock = DockStyle.None;
+                    title.Width = 0;
+                    title.DrawToBitmap(new Bitmap(1, 1), new Rectangle(0, 0, 1, 1));
                     Wiz.Login(f, user, "secret-1");
                     AddressControl page = Assert.IsType<AddressControl>(f.CurrentElement);
                     Assert.Same(page, f.LastAddressControl);

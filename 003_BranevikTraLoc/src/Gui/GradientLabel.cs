@@ -45,7 +45,11 @@ namespace Branevik.TraLoc.Gui
 		{
 			base.OnPaintBackground(e);
 			// The brush spans the whole client area, so the gradient runs from LeftColor at the
-			// left edge to RightColor at the right.
+			// left edge to RightColor at the right; an empty area has nothing to fill.
+			if (ClientRectangle.Width == 0 || ClientRectangle.Height == 0)
+			{
+				return;
+			}
 			using (LinearGradientBrush back = new LinearGradientBrush(ClientRectangle, LeftColor, RightColor, LinearGradientMode.Horizontal))
 			{
 				e.Graphics.FillRectangle(back, ClientRectangle);

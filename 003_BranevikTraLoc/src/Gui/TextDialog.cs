@@ -92,9 +92,11 @@ namespace Branevik.TraLoc.Gui
             }
             string message = b.ToString();
             System.Console.WriteLine(message);
-            TextDialog d = new TextDialog(message);
-            // Blocks until the user closes the dialog.
-            d.ShowDialog();
+            using (TextDialog d = new TextDialog(message))
+            {
+                // Blocks until the user closes the dialog.
+                d.ShowDialog();
+            }
         }
     }
 }
