@@ -168,7 +168,7 @@ namespace Branevik.Service1004mc.Gui
         {
             // Listings use the 27 ids and sales the 26 ids, each with a MIN and MAX cell. Swapping
             // them would swap the report cells.
-            const string urarRootVar = "QTY,~LIST_COMPS";
+            const string urarListCountVar = "QTY,~LIST_COMPS";
             const string urarListVar = "MEA,SB,27,DO,~MIN";
             const string urarSalesVar = "MEA,SB,26,DO,~MIN";
 
@@ -199,7 +199,7 @@ namespace Branevik.Service1004mc.Gui
                         string listHigh = high.ToString();
 
                         traTool.SetCellByMapFileId (mapManager, activeReport,
-                            reportType, urarRootVar, listCount);
+                            reportType, urarListCountVar, listCount);
                         traTool.SetCellByMapFileId (mapManager, activeReport,
                             reportType, urarListVar, listLow);
                         traTool.SetCellByMapFileId (mapManager, activeReport,
@@ -365,13 +365,13 @@ namespace Branevik.Service1004mc.Gui
                 string mapIdMedDaysM = "1004MC_MEDIAN_DAYS_ON_MARKET" + mapIdSuffix;
                 string mapIdMedListP = "1004MC_MEDIAN_LIST_PRICE" + mapIdSuffix;
                 string mapIdMedListD = "1004MC_MEDIAN_LIST_DAYS_ON_MARKET" + mapIdSuffix;
-                string mapIdSaleP = "1004MC_MEDIAN_SALE_PRICE_PERCENT" + mapIdSuffix;
+                string mapIdSalePricePercent = "1004MC_MEDIAN_SALE_PRICE_PERCENT" + mapIdSuffix;
 
                 // Extract the data from the class.
                 float saleP = data.sale_prices;
                 float realD = data.real_doms;
                 // The list price arrives as an int, while the other medians are floats.
-                int oldP = data.list_prices;
+                int listP = data.list_prices;
                 float listD = data.listing_days;
                 float ratio = data.ratios;
 
@@ -381,10 +381,10 @@ namespace Branevik.Service1004mc.Gui
                 traTool.SetCellByMapFileId (mapManager, activeReport, form, mapIdMedDaysM,
                     realD.ToString());
                 traTool.SetCellByMapFileId (mapManager, activeReport, form, mapIdMedListP,
-                    oldP.ToString());
+                    listP.ToString());
                 traTool.SetCellByMapFileId (mapManager, activeReport, form, mapIdMedListD,
                     listD.ToString());
-                traTool.SetCellByMapFileId (mapManager, activeReport, form, mapIdSaleP,
+                traTool.SetCellByMapFileId (mapManager, activeReport, form, mapIdSalePricePercent,
                     ratio.ToString());
             }
         }

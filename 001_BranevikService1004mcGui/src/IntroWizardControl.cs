@@ -274,8 +274,8 @@ namespace Branevik.Service1004mc.Gui
             this.titleLabel = new System.Windows.Forms.Label();
             this.bannerPanel = new System.Windows.Forms.Panel();
             this.disclaimerLabel = new System.Windows.Forms.Label();
-            System.Windows.Forms.Label additionalSearchCommentLabel = new System.Windows.Forms.Label();
-            System.Windows.Forms.Label optionalSearchLabel = new System.Windows.Forms.Label();
+            System.Windows.Forms.Label helpLabel = new System.Windows.Forms.Label();
+            System.Windows.Forms.Label nextLabel = new System.Windows.Forms.Label();
             System.Windows.Forms.LinkLabel helpLinkLabel = new System.Windows.Forms.LinkLabel();
             this.SuspendLayout();
             // 
@@ -289,25 +289,25 @@ namespace Branevik.Service1004mc.Gui
             this.descriptionLabel.TabIndex = 1;
             this.descriptionLabel.Text = resources.GetString("descriptionLabel.Text");
             // 
-            // additionalSearchCommentLabel
+            // helpLabel
             // 
-            additionalSearchCommentLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top
+            helpLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top
             | System.Windows.Forms.AnchorStyles.Right)));
-            additionalSearchCommentLabel.Location = new System.Drawing.Point(137, 186);
-            additionalSearchCommentLabel.Name = "helpLabel";
-            additionalSearchCommentLabel.Size = new System.Drawing.Size(324, 31);
-            additionalSearchCommentLabel.TabIndex = 2;
-            additionalSearchCommentLabel.Text = "For assistance with using the service, click Help.";
+            helpLabel.Location = new System.Drawing.Point(137, 186);
+            helpLabel.Name = "helpLabel";
+            helpLabel.Size = new System.Drawing.Size(324, 31);
+            helpLabel.TabIndex = 2;
+            helpLabel.Text = "For assistance with using the service, click Help.";
             // 
-            // optionalSearchLabel
+            // nextLabel
             // 
-            optionalSearchLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top
+            nextLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top
             | System.Windows.Forms.AnchorStyles.Right)));
-            optionalSearchLabel.Location = new System.Drawing.Point(137, 217);
-            optionalSearchLabel.Name = "nextLabel";
-            optionalSearchLabel.Size = new System.Drawing.Size(324, 31);
-            optionalSearchLabel.TabIndex = 3;
-            optionalSearchLabel.Text = "To continue, click Next.";
+            nextLabel.Location = new System.Drawing.Point(137, 217);
+            nextLabel.Name = "nextLabel";
+            nextLabel.Size = new System.Drawing.Size(324, 31);
+            nextLabel.TabIndex = 3;
+            nextLabel.Text = "To continue, click Next.";
             // 
             // helpLinkLabel
             // 
@@ -362,8 +362,8 @@ namespace Branevik.Service1004mc.Gui
             this.Controls.Add(this.bannerPanel);
             this.Controls.Add(helpLinkLabel);
             this.Controls.Add(this.disclaimerLabel);
-            this.Controls.Add(optionalSearchLabel);
-            this.Controls.Add(additionalSearchCommentLabel);
+            this.Controls.Add(nextLabel);
+            this.Controls.Add(helpLabel);
             this.Controls.Add(this.descriptionLabel);
             this.Controls.Add(this.titleLabel);
             this.Name = "IntroWizardControl";

@@ -98,9 +98,7 @@ namespace Branevik.Service1004mc.Gui {
               if (arrayItems != null) {
                 MlsDirectoryItem[] items = new MlsDirectoryItem[arrayItems.Length];
                 for (int i = 0; i < arrayItems.Length; i++) {
-                  clsMlsDirectoryArrayItem arrayItem = arrayItems[i];
-                  MlsDirectoryItem item = new MlsDirectoryItem(arrayItem);
-                  items[i] = item;
+                  items[i] = new MlsDirectoryItem(arrayItems[i]);
                 }
                 providersListBox.Items.AddRange(items);
               }
@@ -116,8 +114,7 @@ namespace Branevik.Service1004mc.Gui {
               // Selects the first item whose text equals the saved MLS. If none matches, nothing
               // is selected.
               foreach (object item in providersListBox.Items) {
-                string itemAsString = item.ToString();
-                if (mlsSetting.Equals(itemAsString)) {
+                if (mlsSetting.Equals(item.ToString())) {
                   providersListBox.SelectedItem = item;
                   break;
                 }

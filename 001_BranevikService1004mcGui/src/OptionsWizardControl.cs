@@ -27,8 +27,7 @@ namespace Branevik.Service1004mc.Gui {
       get {
         // Drops the time of day. For example, a picker value of 14:30 on a given day becomes
         // midnight of that day.
-        DateTime date = analysisDatePicker.Value.Date;
-        return date;
+        return analysisDatePicker.Value.Date;
       }
     }
 
@@ -36,15 +35,13 @@ namespace Branevik.Service1004mc.Gui {
       get {
         // The unsettled button is the other radio button in the same group, so an unchecked
         // settled button means pending sales are not counted.
-        bool option = settledRadioButton.Checked;
-        return option;
+        return settledRadioButton.Checked;
       }
     }
 
     private bool TransferMarketAnalysisCharts {
       get {
-        bool option = chartsCheckBox.Checked;
-        return option;
+        return chartsCheckBox.Checked;
       }
     }
 
