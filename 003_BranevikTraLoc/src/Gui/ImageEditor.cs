@@ -38,16 +38,15 @@ namespace Branevik.TraLoc.Gui
 
             set
             {
-                // Casting to object compares references, even if AbstractLabel overloads ==.
-                if ((object)(this.currentSelectedLabel) != (object)(value))
+                if (this.currentSelectedLabel != value)
                 {
                     AbstractLabel previous = this.currentSelectedLabel;
-                    if (((object)(this.currentSelectedLabel)) != null)
+                    if (this.currentSelectedLabel != null)
                     {
                         this.currentSelectedLabel.Selected = false;
                     }
                     this.currentSelectedLabel = value;
-                    if (((object)(this.currentSelectedLabel)) != null)
+                    if (this.currentSelectedLabel != null)
                     {
                         this.currentSelectedLabel.Selected = true;
                         // Removing and re-adding moves the selected label to the end of the list.
@@ -103,7 +102,7 @@ namespace Branevik.TraLoc.Gui
                     current = this.currentImage;
                     this.Invalidate(true);
                     this.currentImage = value;
-                    if ((object)(this.currentImage) != null)
+                    if (this.currentImage != null)
                     {
                         // RefreshCompass reads this.Image, so it must run after currentImage has
                         // been assigned.
@@ -145,9 +144,9 @@ namespace Branevik.TraLoc.Gui
             // image, DisplayRectangle.X is -300 and x is 200 + 300 = 500.
             if (this.ClientRectangle.Width < this.ImageBoundingBox.ClientRectangle.Width)
             {
-                int vBarOffset = -1 * this.DisplayRectangle.X;
+                int scrollX = -1 * this.DisplayRectangle.X;
                 x = this.ClientRectangle.Width / 2;
-                x += vBarOffset;
+                x += scrollX;
             }
             else
             {
@@ -156,9 +155,9 @@ namespace Branevik.TraLoc.Gui
 
             if (this.ClientRectangle.Height < this.ImageBoundingBox.ClientRectangle.Height)
             {
-                int hBarOffset = -1 * this.DisplayRectangle.Y;
+                int scrollY = -1 * this.DisplayRectangle.Y;
                 y = this.ClientRectangle.Height / 2;
-                y += hBarOffset;
+                y += scrollY;
             }
             else
             {
@@ -175,13 +174,11 @@ namespace Branevik.TraLoc.Gui
 
         private void AddCompass()
         {
-            int s = this.Image.Height;
-            this.ImageBoundingBox.Size = new Size(this.Image.Width, s);
+            this.ImageBoundingBox.Size = new Size(this.Image.Width, this.Image.Height);
             CompassLabel cl = new CompassLabel(.25f);
             // Places the compass 25 pixels from the right edge and 43 from the bottom, so an
             // 800x600 image gives (775, 557).
-            Point p = new Point(this.Image.Width - 25, this.Image.Height - 43);
-            cl.Position = p;
+            cl.Position = new Point(this.Image.Width - 25, this.Image.Height - 43);
             this.AddPositionable(cl);
         }
 
@@ -225,8 +222,7 @@ namespace Branevik.TraLoc.Gui
         /// <returns>true if the point is inside any positionable.</returns>
         public bool InsidePositionable(Point p)
         {
-            AbstractLabel a = this.GetPositionable(p);
-            return !(a == null);
+            return this.GetPositionable(p) != null;
         }
 
         /// <summary>
@@ -241,10 +237,10 @@ namespace Branevik.TraLoc.Gui
             // Searches from the end so the topmost label wins where labels overlap.
             for (int i = this.labels.Count - 1; i >= 0; i--)
             {
-                AbstractLabel p2 = (AbstractLabel)this.labels[i];
-                if (p2.ContainsPoint(p))
+                AbstractLabel label = this.labels[i];
+                if (label.ContainsPoint(p))
                 {
-                    return p2;
+                    return label;
                 }
             }
 
@@ -298,7 +294,7 @@ namespace Branevik.TraLoc.Gui
         {
             // Stopping first makes each StartDelayedRefresh produce exactly one flush.
             this.refreshTimer.Stop();
-            if (((object)(this.SelectedLabel)) != null)
+            if (this.SelectedLabel != null)
             {
                 // While a label is selected, each flush nudges the scroll position toward the last
                 // mouse position.
@@ -308,7 +304,7 @@ namespace Branevik.TraLoc.Gui
             {
                 // Queued regions belong to the queue, and each one is disposed once it has been
                 // invalidated.
-                using (Region r = (Region)this.invalidatedRegions.Dequeue())
+                using (Region r = this.invalidatedRegions.Dequeue())
                 {
                     this.ImageBoundingBox.Invalidate(r);
                 }
@@ -324,14 +320,14 @@ namespace Branevik.TraLoc.Gui
                     this.refreshTimer.Stop();
                     this.refreshTimer.Dispose();
                 }
-                if ((object)this.labels != null)
+                if (this.labels != null)
                 {
                     foreach (AbstractLabel p in this.labels)
                     {
                         p.Dispose();
                     }
                 }
-                if ((object)(this.invalidatedRegions) != null)
+                if (this.invalidatedRegions != null)
                 {
                     // Regions still waiting in the queue are disposed here.
                     foreach (Region r in this.invalidatedRegions)
@@ -371,7 +367,7 @@ namespace Branevik.TraLoc.Gui
             this.imageBox.Size = new System.Drawing.Size(208, 248);
             this.imageBox.TabIndex = 0;
             this.imageBox.TabStop = false;
-            this.imageBox.Paint += new System.Windows.Forms.PaintEventHandler(this.picBox_Paint);
+            this.imageBox.Paint += new System.Windows.Forms.PaintEventHandler(this.imageBox_Paint);
             // 
             // ImageEditor
             // 
@@ -390,7 +386,7 @@ namespace Branevik.TraLoc.Gui
 
         #endregion
 
-        private void picBox_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
+        private void imageBox_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
             // The PictureBox already draws its own Image, so on-screen painting adds only the
             // labels.
@@ -479,10 +475,8 @@ namespace Branevik.TraLoc.Gui
             double s = System.Convert.ToDouble(scale);
             // Sizes are rounded up. A 801-pixel width at scale 1.5 gives 1201.5, which becomes
             // 1202.
-            double ddw = System.Math.Ceiling(this.ImageBoundingBox.Width * s);
-            double ddh = System.Math.Ceiling(this.ImageBoundingBox.Height * s);
-            int w = System.Convert.ToInt32(ddw);
-            int h = System.Convert.ToInt32(ddh);
+            int w = System.Convert.ToInt32(System.Math.Ceiling(this.ImageBoundingBox.Width * s));
+            int h = System.Convert.ToInt32(System.Math.Ceiling(this.ImageBoundingBox.Height * s));
             Bitmap b = null;
             // Selection is cleared during rendering so the export does not show it. Restoring it
             // fires PositionableSelected again and moves that label to the top.
@@ -675,8 +669,7 @@ namespace Branevik.TraLoc.Gui
                 nY += 5;
             }
 
-            Point p2 = new Point(nX, nY);
-            this.AutoScrollPosition = p2;
+            this.AutoScrollPosition = new Point(nX, nY);
         }
 
         /// <summary>
@@ -786,7 +779,7 @@ namespace Branevik.TraLoc.Gui
         {
             // Null and duplicate labels are rejected. New labels go to the end of the list, which
             // puts them on top.
-            if ((object)(element) == null)
+            if (element == null)
             {
                 throw new System.ArgumentException("A Positionable label can not be null.");
             }
