@@ -33,8 +33,7 @@ namespace Branevik.TraLoc
 
             // The downloader is never unsubscribed here, so busyData keeps a reference to it for
             // as long as busyData lives.
-            MethodInvoker handler = new MethodInvoker(downloader.Cancel);
-            busyData.CancelEvent += handler;
+            busyData.CancelEvent += new MethodInvoker(downloader.Cancel);
         }
 
         /// <summary>

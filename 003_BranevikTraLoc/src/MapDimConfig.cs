@@ -39,8 +39,7 @@ namespace Branevik.TraLoc {
 		public static int CalculateMapHeight(int width) {
 			// Rounds up, so height never falls short; for the default final width 1024, 1024 x
 			// 1.5189346 = 1555.39, giving 1556.
-			int height = Convert.ToInt32( Math.Ceiling(  width * MapHeightToWidthRatio ) );
-			return height;
+			return Convert.ToInt32( Math.Ceiling(  width * MapHeightToWidthRatio ) );
 		}
 
 		public float DraftToFinalScale {

@@ -53,11 +53,11 @@ namespace Branevik.TraLoc.Gui {
 
 			// The mailto: prefix makes Process.Start open the mail client instead of treating the
 			// address as a file.
-			string sEmailLink = "mailto:" + supportEmail;
-			string salesEmailLink = "mailto:" + salesEmail;
+			string supportEmailLink = "mailto:" + supportEmail;
+			string salesupportEmailLink = "mailto:" + salesEmail;
 
-			this.SetLinkLabel(this.supportEmailLabel, supportEmail, sEmailLink);
-			this.SetLinkLabel(this.salesEmailLabel, salesEmail, salesEmailLink);
+			this.SetLinkLabel(this.supportEmailLabel, supportEmail, supportEmailLink);
+			this.SetLinkLabel(this.salesEmailLabel, salesEmail, salesupportEmailLink);
 			this.SetLinkLabel(this.urlLabel, url, url);
 		}
 

@@ -78,21 +78,21 @@ namespace Branevik.TraLoc.Gui
             {
                 // The extension is attached to the zip before joining, so the zip ends up as one
                 // field, such as "62701-1234".
-                string z4 = this.FormatZip();
+                string zip = this.FormatZip();
                 StringBuilder b = new StringBuilder();
-                string[] w = new string[] { this.Street, this.City, this.State, z4 };
+                string[] parts = new string[] { this.Street, this.City, this.State, zip };
                 // A comma goes before every element except the first. Empty elements are kept, so
                 // an empty street gives ",Springfield,IL,62701".
-                bool first = false;
-                foreach (string element in w)
+                bool pastFirst = false;
+                foreach (string element in parts)
                 {
-                    if (first)
+                    if (pastFirst)
                     {
                         b.Append(",");
                     }
                     else
                     {
-                        first = true;
+                        pastFirst = true;
                     }
                     b.Append(element);
                 }
@@ -103,7 +103,7 @@ namespace Branevik.TraLoc.Gui
         /// <summary>
         /// Gets whether or not the address has an error affecting its presence in a map.
         /// </summary>
-        public bool IsValid
+        public bool HasNoLocation
         { 
             get
             {
@@ -135,8 +135,7 @@ namespace Branevik.TraLoc.Gui
         {
             get
             {
-                string e = this.GetAddressError();
-                return e == null;
+                return this.GetAddressError() == null;
             }
         }
 

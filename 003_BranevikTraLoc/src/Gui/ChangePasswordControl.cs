@@ -112,8 +112,8 @@ namespace Branevik.TraLoc.Gui
                 string newPassword = StringUtility.SHA1HashString(newPasswordUnhashed);
 
                 TraStreetConfig settings = this.owner.TraStreetSettings;
-                LocationProxyClientConfig thisConfig = new LocationProxyClientConfig(username, oldPassword, settings.ServiceUrl);
-                PasswordChanger changer = new PasswordChanger(thisConfig, newPassword);
+                LocationProxyClientConfig config = new LocationProxyClientConfig(username, oldPassword, settings.ServiceUrl);
+                PasswordChanger changer = new PasswordChanger(config, newPassword);
                 using (BusyControl busyIndicator = new BusyControl(this.owner.ProgressControl, this.owner.ProgressDescriptionControl))
                 {
                     BusyControlThreadedRetriever<LoginResultProxy> worker = this.GetThreadedChangePassword(busyIndicator, changer);
@@ -139,11 +139,10 @@ namespace Branevik.TraLoc.Gui
         }
 
 
-        private BusyControlThreadedRetriever<LoginResultProxy> GetThreadedChangePassword(BusyControl busyIndicator, PasswordChanger input)
+        private BusyControlThreadedRetriever<LoginResultProxy> GetThreadedChangePassword(BusyControl busyIndicator, PasswordChanger changer)
         {
-            ArglessGenericMethod<LoginResultProxy> method = new ArglessGenericMethod<LoginResultProxy>(input.ChangePassword);
-            BusyControlThreadedRetriever<LoginResultProxy> parent = new BusyControlThreadedRetriever<LoginResultProxy>(this.owner, busyIndicator, method);
-            return parent;
+            ArglessGenericMethod<LoginResultProxy> method = new ArglessGenericMethod<LoginResultProxy>(changer.ChangePassword);
+            return new BusyControlThreadedRetriever<LoginResultProxy>(this.owner, busyIndicator, method);
         }
 
 

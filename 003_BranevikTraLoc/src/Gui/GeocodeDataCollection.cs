@@ -77,8 +77,7 @@ namespace Branevik.TraLoc.Gui {
         public Boolean IsSingleZipCandidate {
             get {
                 if (this.CandidateCount == 1) {
-                    GeocodedAddressData gac = this.Geocodes[0];
-                    String val = gac.FormattedAddress;
+                    String val = this.Geocodes[0].FormattedAddress;
                     return ((val.Length == 5) && MathUtility.IsPositiveNumeric(val));
                 }
                 return false;
@@ -199,11 +198,11 @@ namespace Branevik.TraLoc.Gui {
                 return;
             }
             // The entry is stored as a single candidate with Precision 0.
-            LatLong lat = new LatLong();
-            lat.Latitude = latValue;
-            lat.Longitude = longValue;
+            LatLong coords = new LatLong();
+            coords.Latitude = latValue;
+            coords.Longitude = longValue;
             String formattedAddress = this.FormatAddress(street, city, state, zip, plus4);
-            GeocodedAddressData geocode = new GeocodedAddressData(formattedAddress, lat);
+            GeocodedAddressData geocode = new GeocodedAddressData(formattedAddress, coords);
             this.Geocodes = new GeocodedAddressData[] { geocode };
             this.statusValue = StatusEnum.UserGeocoded;
         }
@@ -236,10 +235,10 @@ namespace Branevik.TraLoc.Gui {
         /// alone.
         /// </summary>
         private String FormatZip(String zip, String plus4) {
-            String zz = zip.Trim();
-            String ps = plus4.Trim();
-            if (ps.Length > 0) { return zz + "-" + ps; }
-            return zz;
+            String trimmedZip = zip.Trim();
+            String trimmedPlus4 = plus4.Trim();
+            if (trimmedPlus4.Length > 0) { return trimmedZip + "-" + trimmedPlus4; }
+            return trimmedZip;
         }
 
         /// <summary>

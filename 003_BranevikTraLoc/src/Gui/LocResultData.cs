@@ -79,7 +79,7 @@ namespace Branevik.TraLoc.Gui
             double miles = 2 * EarthRadiusMiles * Math.Asin(Math.Min(1, Math.Sqrt(a)));
             double bearing = Math.Atan2(Math.Sin(dLon) * Math.Cos(lat2),
                 Math.Cos(lat1) * Math.Sin(lat2) - Math.Sin(lat1) * Math.Cos(lat2) * Math.Cos(dLon)) * 180 / Math.PI;
-            string direction = Directions[(int)Math.Round((bearing + 360) % 360 / 45) % 8];
+            string direction = Directions[(int)Math.Round((bearing + 360) % 360 / 45) % Directions.Length];
             return string.Format(CultureInfo.InvariantCulture, "{0:0.00} miles {1}", miles, direction);
         }
 

@@ -147,11 +147,11 @@ namespace Branevik.TraLoc.Gui
                 this.owner.StatusBarText = "Resetting password.  Please wait.";
 
                 TraStreetConfig settings = this.owner.TraStreetSettings;
-                LocationProxyClientConfig thisConfig = new LocationProxyClientConfig(this.userName, string.Empty, settings.ServiceUrl);
-                PasswordReseter changer = new PasswordReseter(thisConfig, this.userName, answer);
+                LocationProxyClientConfig config = new LocationProxyClientConfig(this.userName, string.Empty, settings.ServiceUrl);
+                PasswordReseter reseter = new PasswordReseter(config, this.userName, answer);
                 using (BusyControl busyIndicator = new BusyControl(this.owner.ProgressControl, this.owner.ProgressDescriptionControl))
                 {
-                    BusyControlThreadedRetriever<LoginResultProxy> worker = this.GetThreadedResetPassword(busyIndicator, changer);
+                    BusyControlThreadedRetriever<LoginResultProxy> worker = this.GetThreadedResetPassword(busyIndicator, reseter);
                     worker.Exec();
                     if(this.CheckThreadedRetrieverHelper(worker, "Password reset cancelled.", "Error resetting password."))
                     {
@@ -173,11 +173,10 @@ namespace Branevik.TraLoc.Gui
             }
         }
 
-        private BusyControlThreadedRetriever<LoginResultProxy> GetThreadedResetPassword(BusyControl busyIndicator, PasswordReseter input)
+        private BusyControlThreadedRetriever<LoginResultProxy> GetThreadedResetPassword(BusyControl busyIndicator, PasswordReseter reseter)
         {
-            ArglessGenericMethod<LoginResultProxy> method = new ArglessGenericMethod<LoginResultProxy>(input.ResetPassword);
-            BusyControlThreadedRetriever<LoginResultProxy> parent = new BusyControlThreadedRetriever<LoginResultProxy>(this.owner, busyIndicator, method);
-            return parent;
+            ArglessGenericMethod<LoginResultProxy> method = new ArglessGenericMethod<LoginResultProxy>(reseter.ResetPassword);
+            return new BusyControlThreadedRetriever<LoginResultProxy>(this.owner, busyIndicator, method);
         }
 
         private void InitHelp()
