@@ -87,10 +87,10 @@ namespace Branevik.StandInServer
                 },
                 MarketResults = new clsMarketResultsArray
                 {
-                    InventoryAnalysis = Periods3(inventory),
+                    InventoryAnalysis = InventoryByPeriod(inventory),
                     MedianSales = new clsMedianSalesArray { Months7To12 = medians[0], Months4To6 = medians[1], Months1To3 = medians[2] }
                 },
-                CondoResults = condo == null ? null : new clsCondoResultsArray { InventoryAnalysis = Periods3(condoInventory) },
+                CondoResults = condo == null ? null : new clsCondoResultsArray { InventoryAnalysis = InventoryByPeriod(condoInventory) },
                 Graphs = new[]
                 {
                     Chart("Total Sales", "{0} sales", inventory.Select(a => (double)a.sold)),
@@ -196,9 +196,9 @@ namespace Branevik.StandInServer
             };
         }
 
-        private static clsInventoryAnalysisArray Periods3(clsAnalysisArray[] a)
+        private static clsInventoryAnalysisArray InventoryByPeriod(clsAnalysisArray[] periods)
         {
-            return new clsInventoryAnalysisArray { Months7To12 = a[0], Months4To6 = a[1], Months1To3 = a[2] };
+            return new clsInventoryAnalysisArray { Months7To12 = periods[0], Months4To6 = periods[1], Months1To3 = periods[2] };
         }
 
         /// <summary>The median (the mean of the middle two of an even count), 0 when empty.</summary>

@@ -6,9 +6,7 @@ namespace Branevik.LocationProxyClient.LocationService
     public partial class Service
     {
         /// <remarks/>
-        [SoapDocumentMethod("http://branevik.example/location/GetMap", RequestNamespace = "http://branevik.example/location/",
-            ResponseNamespace = "http://branevik.example/location/", Use = System.Web.Services.Description.SoapBindingUse.Literal,
-            ParameterStyle = SoapParameterStyle.Wrapped)]
+        [SoapDocumentMethod(Ns + "GetMap", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         public GetMapResultWrapper GetMap(string userId, string passwordHash, LatLong[] points, int width, int height)
         {
             object[] results = this.Invoke("GetMap", new object[] { userId, passwordHash, points, width, height });
@@ -17,7 +15,7 @@ namespace Branevik.LocationProxyClient.LocationService
     }
 
     /// <remarks/>
-    [XmlType(Namespace = "http://branevik.example/location/")]
+    [XmlType(Namespace = Service.Ns)]
     public partial class GetMapResultWrapper
     {
         /// <remarks/>
@@ -31,7 +29,7 @@ namespace Branevik.LocationProxyClient.LocationService
     }
 
     /// <remarks/>
-    [XmlType(Namespace = "http://branevik.example/location/")]
+    [XmlType(Namespace = Service.Ns)]
     public partial class MapPoint
     {
         /// <remarks/>
